@@ -90,7 +90,7 @@ public class AnimalRecognitionGame : MainGameScript
     private void ClickToDisplayMain(GameObject target, MouseEventType type)
     {
         // isClickable allows the waves to be tapped once per round; Restart sets it back.
-        if(type == MouseEventType.MouseDown && isClickable == true)
+        if(type == MouseEventType.DOWN && isClickable == true)
         {
             isClickable = false;
             isPlay = false;
@@ -106,7 +106,7 @@ public class AnimalRecognitionGame : MainGameScript
 
     void ClickToHearTheSound(GameObject target, MouseEventType type)
     {
-        if(type == MouseEventType.MouseDown)
+        if(type == MouseEventType.DOWN)
         {
             // Refuses to restart the animal sound while it is still playing.
             if (canClick && !sManager.IsPlaying(soundsFx[Animals[GoodIndex].CurrentChildIndex]))
@@ -180,7 +180,7 @@ public class AnimalRecognitionGame : MainGameScript
 
     void ClickTheAnimal(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             // The slot index is compared with GoodIndex, not the animal variant.
             int index = System.Array.IndexOf(CurrentAnimalSequence, target);

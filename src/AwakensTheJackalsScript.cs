@@ -76,7 +76,7 @@ public class AwakensTheJackalsScript : MainGameScript
 
     void PortavoceWasClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.Down && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             sManager.Play(clickFXClip);
             if (idx == 0)

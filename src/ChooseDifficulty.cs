@@ -30,7 +30,7 @@ public class ChooseDifficulty : MonoBehaviour
 
     private void ChooseLevel(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseClicked && canClick)
+        if (type == MouseEventType.MOUSE_CLICK && canClick)
         {
             int levelIndex = Array.IndexOf(Buttons, target);  //0 pentru easy , 1 pentru hard
 

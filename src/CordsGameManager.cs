@@ -22,7 +22,7 @@ public class CordsGameManager : MonoBehaviour
 
     private void ChooseLevel(GameObject target, MouseEventType type)
     {
-        if (type != MouseEventType.Click) return;
+        if (type != MouseEventType.MOUSE_CLICK) return;
 
         if (!canClick) return;
         var index = System.Array.IndexOf(Buttons, target);

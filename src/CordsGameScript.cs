@@ -103,7 +103,7 @@ public class CordsGameScript : MainGameScript
 
     private void Relisten(GameObject target, MouseEventType type)
     {
-        if (type != MouseEventType.Click) return;
+        if (type != MouseEventType.MOUSE_CLICK) return;
 
         if (!canClick) return;
 
@@ -234,7 +234,7 @@ public class CordsGameScript : MainGameScript
 
     private void CordWasClicked(GameObject target, MouseEventType type)
     {
-        if (type != MouseEventType.Click) return;
+        if (type != MouseEventType.MOUSE_CLICK) return;
 
         if (!canSelect) return;
 
@@ -302,7 +302,7 @@ public class CordsGameScript : MainGameScript
 
     private void CheckResult(GameObject target, MouseEventType type)
     {
-        if (type != MouseEventType.Click) return;
+        if (type != MouseEventType.MOUSE_CLICK) return;
 
         if (!canClick) return;
 

@@ -48,6 +48,7 @@ public class Crush : MainGameScript
 
     public Sprite normalCell;
     public Sprite highlightCell;
+    public GameObject replayButton;
 
     private List<CrushCandyElement> candyElements = new List<CrushCandyElement>();
     public CrushCandyElement _selectedCandy;
@@ -108,6 +109,9 @@ public class Crush : MainGameScript
         // animates it down.
         fillEmptySpaces();       
 
+        replayButton.GetOrAddComponent<MouseEventSystem>().MouseEvent += ReplayButtonClicked;
+        Invoke("RanOutOutOfTime", gameTime);
+
         canClick = true;
     }
 
@@ -122,7 +126,7 @@ public class Crush : MainGameScript
 
     private void ReplayButtonClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.Down && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             foreach (CrushCandyElement element in candyElements)
             {
@@ -147,7 +151,7 @@ public class Crush : MainGameScript
     /// </summary>
     private void cellClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.Down && game_enabled)
+        if (type == MouseEventType.DOWN && game_enabled)
         {
             CrushCandyElement e = target.GetComponentInChildren<CrushCandyElement>();
             if (e != null)
@@ -245,6 +249,18 @@ public class Crush : MainGameScript
 
     private void selectCell(GameObject cell)
     {
+        for (int i = 0; i < grid.rows; i++)
+        {
+            for (int j = 0; j < grid.cols; j++)
+            {
+                grid[i][j].GetComponent<SpriteRenderer>().sprite = normalCell;
+            }
+        }
+
+        if (cell != null)
+        {
+            cell.GetComponent<SpriteRenderer>().sprite = highlightCell;
+        }
     }
 
 
@@ -364,7 +380,7 @@ public class Crush : MainGameScript
                     selectCell(null);
                     game_enabled = false;
                     canClick = false;
-                    EndGameGood();
+                    StartCoroutine(MoveCandiesOutOfScreen());
                     // Ends the frame at once on a win, so the rest of the group and the fall logic
                     // do not run.
                     return;

@@ -55,7 +55,7 @@ public class GiraffeMakeupGame : MainGameScript
         if (!isClickedAtLeastOnce)
             return;
         
-        if (type == MouseEventType.MouseDown && !gameIsDead)
+        if (type == MouseEventType.DOWN && !gameIsDead)
         {
             Debug.Log("end game");
             die(1);
@@ -64,7 +64,7 @@ public class GiraffeMakeupGame : MainGameScript
 
     void itemClick(ObjectSequence target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && canClick && isShowing)
+        if (type == MouseEventType.DOWN && canClick && isShowing)
         {
             sManager.Play(clickFXClip);
             // The holder's current child index is the item category, and its inner sequence index
@@ -95,7 +95,7 @@ public class GiraffeMakeupGame : MainGameScript
 
     void iconClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             sManager.Play(clickFXClip);
             // An icon with no parent is not open yet; an opened icon is parented to the tray, so a

@@ -24,7 +24,7 @@ public class GolfGameManager : MonoBehaviour
 
     void ChooseLevel(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             int index = System.Array.IndexOf(Buttons, target);
             // A single choice is allowed; canClick is never set back.

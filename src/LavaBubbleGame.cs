@@ -96,7 +96,7 @@ public class LavaBubbleGame : MainGameScript
 
     private void doBubbleClick(Bubble target, MouseEventType type)
     {
-        if (type != MouseEventType.Click) return;
+        if (type != MouseEventType.MOUSE_CLICK) return;
 
         if (!canClick) return;
 

@@ -139,7 +139,7 @@ public class MatchSymbolsInGrid : MainGameScript
 		
 	private void RelistenButtonClicked(GameObject target, MouseEventType type)
 	{
-		if (type == MouseEventType.MouseClicked && canClick && canPlaySound)
+		if (type == MouseEventType.MOUSE_CLICK && canClick && canPlaySound)
 		{
 			StartCoroutine(SaySound());
 		}
@@ -149,7 +149,7 @@ public class MatchSymbolsInGrid : MainGameScript
 	{
 		// A cell answered wrongly is ignored for the rest of the same question, so it costs only
 		// one life. The list is renewed in PutQ.
-		if (type == MouseEventType.MouseClicked && canClick && !alreadyClicked.Contains(target))
+		if (type == MouseEventType.MOUSE_CLICK && canClick && !alreadyClicked.Contains(target))
 		{
 			// Cell names must be "<prefix>_<row>_<col>". Int32.Parse throws on any other format.
 			String[] splitName = target.name.Split('_');

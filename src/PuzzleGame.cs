@@ -93,7 +93,7 @@ public class PuzzleGame : MainGameScript
 
 	void RotateImage(GameObject target,MouseEventType type)
 	{
-		if (type == MouseEventType.MouseClicked && canClick)
+		if (type == MouseEventType.MOUSE_CLICK && canClick)
 		{
 			sManager.Play(clickFXClip);
 			Vector3 currRot = rotObject.transform.eulerAngles;
@@ -159,7 +159,7 @@ public class PuzzleGame : MainGameScript
 
 	void PuzzleImageWasClicked(GameObject target,MouseEventType type)
 	{
-		if (type == MouseEventType.MouseClicked && canClick)
+		if (type == MouseEventType.MOUSE_CLICK && canClick)
 		{
 			int targetIndex = Array.IndexOf(puzzleObjects, target);
 

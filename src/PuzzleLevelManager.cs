@@ -42,7 +42,7 @@ public class PuzzleLevelManager : MonoBehaviour
 
 	void ChooseLevel(GameObject target ,MouseEventType type)
 	{
-		if (type == MouseEventType.MouseClicked && canClick)
+		if (type == MouseEventType.MOUSE_CLICK && canClick)
 		{
 			int levelIndex = Array.IndexOf(Buttons, target);  //0 pentru easy , 1 pentru hard
 

@@ -128,7 +128,7 @@ public class WashElephant : EduUtils.Interface.MainGameScript
         // A click on the elephant only counts when a tool is held.
         if(objectOnMouse == null){ return; }
 
-        if (type == MouseEventType.BUTTON_LEFT_BEGIN && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             // Locked here and released at the end of each wash coroutine, so a second click cannot
             // start another animation on the same tool.
@@ -347,7 +347,7 @@ public class WashElephant : EduUtils.Interface.MainGameScript
 
     void WashItemClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.BUTTON_LEFT_BEGIN && canClick && canClickWashItems)
+        if (type == MouseEventType.DOWN && canClick && canClickWashItems)
         {
             // IndexOf returns -1 for an unknown target, which falls into the bad-click branch.
             int index = System.Array.IndexOf(washItems, target);
@@ -376,7 +376,7 @@ public class WashElephant : EduUtils.Interface.MainGameScript
 
     void EatItemClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.BUTTON_LEFT_BEGIN && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             // Food and drink are refused until all four wash steps are done.
             if (canClickWashItems)
@@ -443,7 +443,7 @@ public class WashElephant : EduUtils.Interface.MainGameScript
 
     void DrinkItemClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.BUTTON_LEFT_BEGIN && canClick)
+        if (type == MouseEventType.DOWN && canClick)
         {
             if (canClickWashItems)
             {

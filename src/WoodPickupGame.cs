@@ -132,7 +132,7 @@ public class WoodPickupGame : MainGameScript
     void SignClick(SpriteRenderer target, MouseEventType type)
     {
         // A sign only counts once a wood is selected and no pickup or float-in is running.
-        if (type == MouseEventType.MouseDown && canClick && selectedWood != null && !alreadyClicked.Contains(target))
+        if (type == MouseEventType.DOWN && canClick && selectedWood != null && !alreadyClicked.Contains(target))
         {
             int index = System.Array.IndexOf(sings, target);
 
@@ -195,7 +195,7 @@ public class WoodPickupGame : MainGameScript
     /// </summary>
     void DoWoodClick(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown)
+        if (type == MouseEventType.DOWN)
         {
             if (canClick)
             {

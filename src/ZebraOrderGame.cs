@@ -3,6 +3,7 @@ using EduUtils.Common;
 using EduUtils.Events;
 using EduUtils.ExceptionHandler;
 using EduUtils.Interface;
+using EduUtils.Sound;
 using UnityEngine;
 
 /// <summary>

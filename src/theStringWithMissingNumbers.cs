@@ -191,7 +191,7 @@ public class theStringWithMissingNumbers : MainGameScript
 
     void NumPadClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && CanClick)
+        if (type == MouseEventType.DOWN && CanClick)
         {
             padIndex = System.Array.IndexOf(thisLevel.NumPadNumbers, target);
             // Single-answer path: one pad tap is checked straight against HiddenNumbers.
@@ -294,7 +294,7 @@ public class theStringWithMissingNumbers : MainGameScript
     
     void HiddenNumberClicked(GameObject target, MouseEventType type)
     {
-        if (type == MouseEventType.MouseDown && CanClick)
+        if (type == MouseEventType.DOWN && CanClick)
         {
             targetIndex = System.Array.IndexOf(thisLevel.NumberCadru, target);
             CadruTransform();
