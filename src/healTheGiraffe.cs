@@ -308,7 +308,7 @@ public class healTheGiraffe : MainGameScript
                                 });
                                 
                             // Resets the shared wash counter once the cream pass completes.
-                            index = 0;
+                            this.index = 0;
                             foreach (GameObject wound in wounds)
                             {
                                 wound.GetComponent<CircleCollider2D>().enabled = true;

@@ -152,7 +152,8 @@ namespace UnityEngine
                 if (!g.activeInHierarchy) continue;
                 SpriteRenderer sr = g.GetComponent<SpriteRenderer>();
                 Collider2D[] cols = g.GetComponents<Collider2D>();
-                bool shown = sr != null && sr.enabled;
+                Vector3 ls = g.transform.lossyScale; // scaled to nothing: not on the screen
+                bool shown = sr != null && sr.enabled && ls.x != 0 && ls.y != 0;
                 if (!shown && cols.Length == 0) continue;
                 Vector3 p = g.transform.position;
                 sb.Append(g.name).Append(' ').Append(string.Format(CultureInfo.InvariantCulture, "({0:0.00}, {1:0.00})", p.x, p.y));
