@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using EduUtils.Interface;
+using EduUtils.Visual;
 using UnityEngine;
 
 namespace Play
@@ -92,6 +94,22 @@ namespace Play
             ParticleSystem ps = Obj(name, parent).AddComponent<ParticleSystem>();
             ps.duration = seconds;
             return ps;
+        }
+
+        /// <summary>An effect prefab: particles that play for their seconds, then the cleaner removes it.</summary>
+        internal static ParticleSystemCleaner Effect(string name, GameObject prefabs, string particles, float seconds)
+        {
+            ParticleSystemCleaner effect = Obj(name, prefabs).AddComponent<ParticleSystemCleaner>();
+            Particles(particles, effect.gameObject, seconds);
+            return effect;
+        }
+
+        /// <summary>The life counter, with three lives.</summary>
+        internal static LifeHUD Lives(float x = 0, float y = 0)
+        {
+            LifeHUD hud = Obj("lives", null, x, y).AddComponent<LifeHUD>();
+            hud.lifes = 3;
+            return hud;
         }
 
         internal static Camera MainCamera(float x = 0, float y = 0)

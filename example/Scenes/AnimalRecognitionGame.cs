@@ -16,8 +16,7 @@ namespace Play
             float[] lengths = { 1.5f, 1f, 1f, 1.2f, 1.3f, 1.4f, 1.8f };
 
             GameObject prefabs = Prefabs();
-            ParticleSystemCleaner effect = Obj("good effect", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("stars", effect.gameObject, 1f);
+            ParticleSystemCleaner effect = Effect("good effect", prefabs, "stars", 1f);
 
             AnimalRecognitionGame game = Obj("game").AddComponent<AnimalRecognitionGame>();
             game.goodFX = Clip("good", 1f);
@@ -25,8 +24,7 @@ namespace Play
             game.forestFX = Clip("forest", 8f);
             game.Sounds = new AudioClip[animals.Length];
             for (int i = 0; i < animals.Length; i++) game.Sounds[i] = Clip(calls[i], lengths[i]);
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
             game.ToAsk = 3;
             game.Yvalue = 1f;
             game.maxWait = 2f;

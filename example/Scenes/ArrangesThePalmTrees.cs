@@ -12,16 +12,14 @@ namespace Play
         public static void ArrangesThePalmTrees()
         {
             GameObject prefabs = Prefabs();
-            ParticleSystemCleaner effect = Obj("good effect", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("sparkles", effect.gameObject, 1f);
+            ParticleSystemCleaner effect = Effect("good effect", prefabs, "sparkles", 1f);
 
             ArrangesThePalmTrees game = Obj("game").AddComponent<ArrangesThePalmTrees>();
             game.goodFX = Clip("good");
             game.badFX = Clip("bad");
             game.goodEffect = effect;
             game.Coconut = new Sprite { name = "coconut" };
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
             // Taps wait for each stage's slide, the first one too.
             game.canClick = false;
             game.moveIndex = -10;

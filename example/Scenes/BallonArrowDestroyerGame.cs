@@ -19,8 +19,7 @@ namespace Play
             game.ToAsk = 3;
             game.goodFX = Clip("good");
             game.badFX = Clip("bad");
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
             game.flyDuration = 0.5f;
             game.flyStyle = Ease.Linear;
             game.Yindex = 0.5f;
@@ -32,8 +31,7 @@ namespace Play
             game.poofFX = new ParticleSystemCleaner[colours.Length];
             for (int c = 0; c < colours.Length; c++)
             {
-                game.poofFX[c] = Obj("poof " + colours[c], prefabs).AddComponent<ParticleSystemCleaner>();
-                Particles("confetti", game.poofFX[c].gameObject, 1f);
+                game.poofFX[c] = Effect("poof " + colours[c], prefabs, "confetti", 1f);
             }
 
             game.Arrow = Shown("arrow", null, 0, -4);

@@ -16,8 +16,7 @@ namespace Play
             CakeShapeGame game = Obj("game").AddComponent<CakeShapeGame>();
             game.goodFX = Clip("good", 0.7f);
             game.badFX = Clip("bad", 0.6f);
-            game.lifeHUD = Obj("lives", null, -7, 4).AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives(-7, 4);
             for (int i = 0; i < 3; i++) Shown("heart" + (i + 1), game.lifeHUD.gameObject, i, 0, "heart");
 
             // Slot 0 is where a layer is decorated; a full layer moves every layer up one slot.

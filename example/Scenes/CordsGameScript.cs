@@ -14,15 +14,13 @@ namespace Play
         public static void CordsGameScript()
         {
             GameObject prefabs = Prefabs();
-            ParticleSystemCleaner poof = Obj("poof", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("steam", poof.gameObject, 1f);
+            ParticleSystemCleaner poof = Effect("poof", prefabs, "steam", 1f);
 
             GameObject main = Obj("game");
             CordsGameScript game = main.AddComponent<CordsGameScript>();
             main.SetActive(false);
             game.toAsk = 3;
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
             game.goodFX = Clip("good");
             game.badFX = Clip("bad");
             game.clickFX = Clip("click", 0.2f);

@@ -18,10 +18,8 @@ namespace Play
             sting.isTrigger = true;
             sting.radius = 0.4f;
             bee.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
-            ParticleSystemCleaner stars = Obj("stars", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("sparkles", stars.gameObject, 1f);
-            ParticleSystemCleaner poof = Obj("poof", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("smoke", poof.gameObject, 0.5f);
+            ParticleSystemCleaner stars = Effect("stars", prefabs, "sparkles", 1f);
+            ParticleSystemCleaner poof = Effect("poof", prefabs, "smoke", 0.5f);
 
             ElephantRoller game = Obj("game").AddComponent<ElephantRoller>();
             game.goodFX = Clip("good");
@@ -29,8 +27,7 @@ namespace Play
             game.auraFX = Clip("aura");
             game.goodEffectPrefab = stars;
             game.poofEffectPrefab = poof;
-            game.lifeHUD = Obj("lives", null, -7, 4.5f).AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives(-7, 4.5f);
             for (int i = 0; i < 3; i++) Shown("heart", game.lifeHUD.gameObject, i * 0.6f);
 
             // The scenery: far hills, the road the elephant rolls on (its end ends the round), the forest.

@@ -12,8 +12,7 @@ namespace Play
         {
             string[] pictures = { "apple", "ball", "car", "duck", "star" };
             GameObject prefabs = Prefabs();
-            ParticleSystemCleaner good = Obj("good effect", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("sparkles", good.gameObject, 1f);
+            ParticleSystemCleaner good = Effect("good effect", prefabs, "sparkles", 1f);
             ParticleSystemCleaner boom = Shown("explosion", prefabs).AddComponent<ParticleSystemCleaner>();
             Particles("blast", boom.gameObject, 1f);
             GameObject fragments = Shown("fragments", prefabs);
@@ -23,8 +22,7 @@ namespace Play
             game.goodFX = Clip("good", 0.6f);
             game.badFX = Clip("bad", 0.6f);
             game.boomFX = Clip("boom", 0.9f);
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
             game.levels = new ExplodeBolders[3];
             for (int l = 0; l < 3; l++)
             {

@@ -11,15 +11,13 @@ namespace Play
         public static void FollowsTheMonkeyTraces()
         {
             GameObject prefabs = Prefabs();
-            ParticleSystemCleaner effect = Obj("click effect", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("stars", effect.gameObject, 0.5f);
+            ParticleSystemCleaner effect = Effect("click effect", prefabs, "stars", 0.5f);
 
             FollowsTheMonkeyTraces game = Obj("game").AddComponent<FollowsTheMonkeyTraces>();
             game.goodFX = Clip("good");
             game.badFX = Clip("bad");
             game.ClickFxEffect = effect;
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
             game.ToAsk = 5;
 
             GameObject trail = Obj("trail");

@@ -13,8 +13,7 @@ namespace Play
         {
             const int groundLayer = 8;
             GameObject prefabs = Prefabs();
-            ParticleSystemCleaner effect = Obj("star effect", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("sparkles", effect.gameObject, 0.5f);
+            ParticleSystemCleaner effect = Effect("star effect", prefabs, "sparkles", 0.5f);
 
             // Platform tops: -2, -1, -2 and the end platform at -1; gaps of 3 between them.
             GameObject Platform(string name, float left, float right, float top)
@@ -68,8 +67,7 @@ namespace Play
             game.goodFX = Clip("good");
             game.jumpFX = Clip("jump", 0.3f);
             game.badFX = Clip("bad");
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
         }
     }
 }

@@ -13,8 +13,7 @@ namespace Play
         {
             const int groundLayer = 8;
             GameObject prefabs = Prefabs();
-            ParticleSystemCleaner effect = Obj("leaf effect", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("sparkles", effect.gameObject, 0.5f);
+            ParticleSystemCleaner effect = Effect("leaf effect", prefabs, "sparkles", 0.5f);
 
             // Ground tops at y -3: x -10..60, then 66..260 (the finish is at x 240).
             float[,] grounds = { { -10, 60 }, { 66, 260 } };
@@ -66,8 +65,7 @@ namespace Play
             game.goodFX = Clip("good");
             game.badFX = Clip("bad");
             game.jumpFX = Clip("jump", 0.3f);
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
         }
     }
 }

@@ -10,16 +10,14 @@ namespace Play
         public static void MakeZebrasHappy()
         {
             GameObject prefabs = Prefabs();
-            ParticleSystemCleaner effect = Obj("good effect", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("sparkles", effect.gameObject, 1f);
+            ParticleSystemCleaner effect = Effect("good effect", prefabs, "sparkles", 1f);
 
             MakeZebrasHappy game = Obj("game").AddComponent<MakeZebrasHappy>();
             game.zebrasToShow = 6;
             game.goodFX = Clip("good");
             game.badFX = Clip("bad");
             game.goodEffectPrefab = effect;
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
             game.zebras = new ObjectSequence[8];
             for (int i = 0; i < 8; i++)
             {

@@ -14,14 +14,11 @@ namespace Play
         public static void MatchSymbolsInGrid()
         {
             GameObject prefabs = Prefabs();
-            ParticleSystemCleaner poof = Obj("poof", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("dust", poof.gameObject, 0.5f);
-            ParticleSystemCleaner good = Obj("good effect", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("sparkles", good.gameObject, 1f);
+            ParticleSystemCleaner poof = Effect("poof", prefabs, "dust", 0.5f);
+            ParticleSystemCleaner good = Effect("good effect", prefabs, "sparkles", 1f);
             GameObject wheat = Shown("wheat", prefabs);
 
-            LifeHUD lives = Obj("lives").AddComponent<LifeHUD>();
-            lives.lifes = 3;
+            LifeHUD lives = Lives();
             GameObject bag = Shown("bag", null, 0, 7.5f, "wheat bag");
             bag.SetActive(false);
 

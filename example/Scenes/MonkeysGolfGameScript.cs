@@ -13,15 +13,13 @@ namespace Play
         {
             string[] digits = new string[10];
             GameObject prefabs = Prefabs();
-            ParticleSystemCleaner poof = Obj("poof", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("dust", poof.gameObject, 1f);
+            ParticleSystemCleaner poof = Effect("poof", prefabs, "dust", 1f);
 
             GameObject main = Obj("game");
             MonkeysGolfGameScript game = main.AddComponent<MonkeysGolfGameScript>();
             main.SetActive(false);
             game.ToAsk = 3;
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
             game.goodFX = Clip("good");
             game.badFX = Clip("bad");
             game.pokFX = Clip("pok", 0.2f);

@@ -19,8 +19,7 @@ namespace Play
             game.goodFX = Clip("good");
             game.badFX = Clip("bad");
             game.clickFX = Clip("click", 0.2f);
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
             game.btn = Button("rotate", puzzle, 7, -5);
 
             // Slot k of a board is the k-th slot sequence under it; its shown child is shape k, a shadow until filled.

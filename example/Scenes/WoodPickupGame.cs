@@ -24,8 +24,7 @@ namespace Play
             game.goodFX = Clip("good");
             game.badFX = Clip("bad");
             game.clickFX = Clip("click", 0.2f);
-            game.lifeHUD = Obj("lives", null, -7, 4.5f).AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives(-7, 4.5f);
             for (int i = 0; i < 3; i++) Shown("heart", game.lifeHUD.gameObject, i * 0.6f);
             game.smallWoodPrefab = smallLog.AddComponent<ObjectSequence>();
 

@@ -19,8 +19,7 @@ namespace Play
             game.goodFX = Clip("good", 0.7f);
             game.badFX = Clip("bad", 0.6f);
             game.clickFX = Clip("click", 0.2f);
-            game.lifeHUD = Obj("lives", null, -7, 4).AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives(-7, 4);
             for (int i = 0; i < 3; i++) Shown("heart" + (i + 1), game.lifeHUD.gameObject, i, 0, "heart");
 
             game.animalPrefabs = new ZebraOrderObject[6];

@@ -10,8 +10,7 @@ namespace Play
         public static void healTheGiraffe()
         {
             GameObject prefabs = Prefabs();
-            ParticleSystemCleaner effect = Obj("good effect", prefabs).AddComponent<ParticleSystemCleaner>();
-            Particles("sparkles", effect.gameObject, 1f);
+            ParticleSystemCleaner effect = Effect("good effect", prefabs, "sparkles", 1f);
             GameObject cap = Shown("cap", prefabs, 0, 0, "cream blob");
 
             healTheGiraffe game = Obj("game").AddComponent<healTheGiraffe>();

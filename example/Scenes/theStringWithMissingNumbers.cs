@@ -28,8 +28,7 @@ namespace Play
             game.goodFX = Clip("good", 1f);
             game.badFX = Clip("bad", 0.5f);
             game.ToAsk = 3;
-            game.lifeHUD = Obj("lives").AddComponent<LifeHUD>();
-            game.lifeHUD.lifes = 3;
+            game.lifeHUD = Lives();
         }
 
         // One level, hidden until the chooser picks it: giraffes below the screen, the pad above it.
