@@ -37,7 +37,6 @@ namespace Tests
             Assert.True(game.gameIsDead);
             Assert.Equal(1, game.result);
             Assert.Contains("Game over: won", s.Log);
-            Assert.DoesNotContain("Error:", s.Log);
         }
     }
 }

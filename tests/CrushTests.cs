@@ -80,7 +80,6 @@ namespace Tests
             Assert.Equal(1, game.result);
             Assert.False(game.grid.gameObject.activeSelf);
             Assert.DoesNotContain("Bad click!", s.Log);
-            Assert.DoesNotContain("Error:", s.Log);
             Assert.Contains("Game over: won", s.Log);
         }
 

@@ -35,7 +35,6 @@ namespace Tests
             Assert.Equal(2, game.lifeHUD.lifes);
             Assert.Equal(4, game.collected);
             Assert.False(hippo.enabled);
-            Assert.DoesNotContain("Error:", s.Log);
             Assert.Contains("Game over: won", s.Log);
         }
 

@@ -31,7 +31,6 @@ namespace Tests
             Assert.Equal(2, game.lifeHUD.lifes);
             Assert.Equal(8, game.collected);
             Assert.Equal(100f, game.bar.precentage, 0);
-            Assert.DoesNotContain("Error:", s.Log);
             Assert.Contains("Game over: won", s.Log);
         }
 

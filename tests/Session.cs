@@ -19,13 +19,14 @@ namespace Tests
             Commands.Settle();
         }
 
-        /// <summary>Runs command lines as a player types them; each must be understood.</summary>
+        /// <summary>Runs command lines as a player types them; each must be understood, and no script may fail.</summary>
         public void Do(params string[] lines)
         {
             foreach (string line in lines)
             {
                 string said = Commands.Execute(line);
                 Assert.True(said == "" || line == "show", said);
+                Assert.DoesNotContain("Error:", Log);
             }
         }
 

@@ -35,7 +35,6 @@ namespace Tests
             Assert.Equal(3, game.Asked);
             Assert.Equal(2, game.lifeHUD.lifes);
             Assert.Contains("Game over: won", s.Log);
-            Assert.DoesNotContain("Error:", s.Log);
         }
 
         [Fact]
