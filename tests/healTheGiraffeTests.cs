@@ -28,7 +28,10 @@ namespace Tests
             Assert.False(game.canClick);
             foreach (string w in wounds) s.Do("click " + w, "wait 3.8");
             Assert.Equal(wounds.Length, game.step);
-            s.Do("wait 1", "click bandage");
+            s.Do("wait 1", "click cream"); // refused: the cream pass reset the wash counter
+            Assert.Equal(0, game.index);
+            Assert.True(game.canClick);
+            s.Do("click bandage");
             foreach (string w in wounds) s.Do("click " + w, "wait 0.6");
             Assert.Equal(-1, game.result); // the win comes a second after the last bandage
             s.Do("wait 1");
