@@ -7,10 +7,10 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InOutSine, InQuad, OutQuad, OutBack, InOutBack, OutBounce }
+    public enum Ease { Linear, InOutSine, InQuad, OutQuad, OutBack, InOutBack, OutBounce }
     public enum LoopType { Restart, Yoyo }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Full3D, TopDown2D }
 
     // A timeline of `loops` plays of `duration` seconds after `delay`; Tweener maps it onto a value.
     public abstract class Tween
@@ -136,7 +136,6 @@ namespace DG.Tweening
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
-        public static T Play<T>(this T t) where T : Tween { if (!t.complete) t.playing = true; return t; }
     }
 
     public static class DOTween
@@ -174,7 +173,7 @@ namespace DG.Tweening
                     if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return 7.5625f * t * t + 0.9375f; }
                     t -= 2.625f / 2.75f;
                     return 7.5625f * t * t + 0.984375f;
-                default: return -t * (t - 2); // OutQuad, DOTween's default (also for Unset)
+                default: return -t * (t - 2); // OutQuad, DOTween's default
             }
         }
     }

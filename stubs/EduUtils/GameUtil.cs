@@ -79,8 +79,6 @@ namespace EduUtils.GameUtil
     {
         public GameObject[] elements = new GameObject[0];
 
-        public MultiDimensionalGameObjectArray() { }
-
         public MultiDimensionalGameObjectArray(GameObject[] elements) { this.elements = elements; }
 
         public GameObject this[int index]
@@ -180,7 +178,7 @@ namespace EduUtils.GameUtil.RandomizerRules
 
         public override bool hasNumbersLeft() { return max >= min; }
 
-        public override void Reset() { hasLast = false; }
+        public override void Reset() { } // nothing to refill; the last number is kept, so a Reset never allows a repeat
 
         public override int next()
         {

@@ -7,13 +7,11 @@ namespace EduUtils.Sound
     public class SoundClip
     {
         public AudioClip clip;
-        public string group;
         public float RelativeVolume = 1f;
 
-        public SoundClip(AudioClip clip, string group)
+        public SoundClip(AudioClip clip)
         {
             this.clip = clip;
-            this.group = group;
         }
     }
 
@@ -86,7 +84,7 @@ namespace EduUtils.Sound
 
         public SoundClip addSound(AudioClip clip, string group)
         {
-            return new SoundClip(clip, group);
+            return new SoundClip(clip); // the group (always "SFX" in the games) changes nothing here
         }
 
         // Plays on the first AudioSource that is free, adding one when all are busy.

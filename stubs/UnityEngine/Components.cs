@@ -62,9 +62,7 @@ namespace UnityEngine
 
     public class Texture2D : Object
     {
-        public int width { get; }
-        public int height { get; }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public sealed class AudioClip : Object
@@ -164,11 +162,6 @@ namespace UnityEngine
         public AnimationEvent[] events
         {
             get { return list.ToArray(); }
-            set
-            {
-                list.Clear();
-                foreach (AnimationEvent e in value) AddEvent(e);
-            }
         }
 
         public void AddEvent(AnimationEvent evt)
@@ -211,8 +204,6 @@ namespace UnityEngine
             playing = true;
             start = Engine.Now;
         }
-
-        public void Stop() { playing = false; }
 
         internal override void EngineEnable() { Play(); }
         internal override void EngineDisable() { playing = false; }

@@ -285,11 +285,6 @@ namespace UnityEngine
                 if (ReferenceEquals(i.owner, m) && (method == null || i.method == method)) i.dead = true;
         }
 
-        internal static bool IsInvoking(MonoBehaviour m, string method)
-        {
-            return invokes.Exists(i => !i.dead && ReferenceEquals(i.owner, m) && (method == null || i.method == method));
-        }
-
         // Invokes go on while their object is inactive or disabled (as in Unity), not after it is destroyed.
         static void RunInvokes()
         {
@@ -463,7 +458,6 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition => mouse;
-        public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
@@ -501,7 +495,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Write(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Write("Warning: " + message); }
         public static void LogError(object message) { Write("Error: " + message); }
 
         static void Write(string line) { Engine.Output.WriteLine(line); }

@@ -19,23 +19,18 @@ namespace UnityEngine
     public enum SpriteMaskInteraction { None, VisibleInsideMask, VisibleOutsideMask }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
-    public abstract class PropertyAttribute : Attribute
-    {
-        public int order { get; set; }
-    }
+    public abstract class PropertyAttribute : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
     public class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public sealed class RangeAttribute : PropertyAttribute
     {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+        public RangeAttribute(float min, float max) { }
     }
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, Inherited = true)]
@@ -47,8 +42,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         int mask;
-
-        public int value { get => mask; set => mask = value; }
 
         public static implicit operator int(LayerMask m) => m.mask;
         public static implicit operator LayerMask(int i) => new LayerMask { mask = i };

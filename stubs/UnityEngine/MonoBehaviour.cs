@@ -17,8 +17,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
         public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
         // Runs the routine at once up to its first yield; null (and nothing) when the object is inactive.
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -31,12 +29,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.coroutines)
-                if (co.owner == this && co.routine == routine) co.done = true;
-        }
 
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
     }

@@ -30,19 +30,14 @@ namespace UnityEngine
         // Takes effect at the end of the frame in which Time.time reaches now + t.
         public static void Destroy(Object obj, float t = 0f) { Engine.AddDestroy(obj, t); }
 
-        // Copies keep the original's local values (as a prefab's); a parent given keeps them as local values.
-        public static T Instantiate<T>(T original) where T : Object { return Clone(original, null, false, default, default); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Clone(original, parent, false, default, default); }
+        // Copies keep the original's local values (as a prefab's).
+        public static T Instantiate<T>(T original) where T : Object { return Clone(original, false, default, default); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            return Clone(original, null, true, position, rotation);
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return Clone(original, parent, true, position, rotation);
+            return Clone(original, true, position, rotation);
         }
 
-        static T Clone<T>(T original, Transform parent, bool place, Vector3 position, Quaternion rotation) where T : Object
+        static T Clone<T>(T original, bool place, Vector3 position, Quaternion rotation) where T : Object
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -52,7 +47,6 @@ namespace UnityEngine
             foreach (KeyValuePair<object, object> kv in map)
                 if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map);
             copy.name = source.name + "(Clone)";
-            if (parent) copy.transform.Reparent(parent);
             if (place)
             {
                 copy.transform.position = position;
@@ -155,8 +149,6 @@ namespace UnityEngine
         public int layer;
         public Transform transform { get; }
         public GameObject gameObject => this;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -265,14 +257,9 @@ namespace UnityEngine
         public string tag { get { return go.tag; } set { go.tag = value; } }
         public override string name { get { return go.name; } set { go.name = value; } }
 
-        public bool CompareTag(string tag) { return go.CompareTag(tag); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName) { go.SendMessage(methodName, null); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 
         // Life-cycle hooks the engine calls (scripts get Awake/OnEnable/OnDisable/OnDestroy through them).
         internal virtual void EngineAwake() { }
@@ -295,7 +282,5 @@ namespace UnityEngine
                 Engine.Sync(this);
             }
         }
-
-        public bool isActiveAndEnabled => on && go != null && go.activeInHierarchy;
     }
 }

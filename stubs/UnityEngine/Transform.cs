@@ -84,17 +84,13 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles { get { return Wrap(le); } set { le = value; } }
         public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
-        public Quaternion localRotation { get { return Quaternion.Euler(le); } set { le = value.eulerAngles; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
         public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
 
         public void Rotate(float xAngle, float yAngle, float zAngle) { le += new Vector3(xAngle, yAngle, zAngle); }
-        public void Rotate(Vector3 eulers) { le += eulers; }
 
         // Setting the parent keeps the world position, rotation and scale.
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-
-        public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
