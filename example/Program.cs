@@ -1,7 +1,6 @@
 // The example Play: does the host's part. It builds a game's objects as its scene would, runs the
 // engine stand-in's player loop and reads typed commands, one a line, from standard input.
 using System;
-using System.IO;
 using System.Linq;
 
 namespace Play

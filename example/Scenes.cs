@@ -1,8 +1,6 @@
 // The example's scenes: one public static method a game, named as the game's class, that creates
 // just the objects the game's fields need, as the game's scene in Unity would. The helpers below
 // are what the scenes share.
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using EduUtils.Interface;
