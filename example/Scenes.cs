@@ -110,6 +110,29 @@ namespace Play
             return hud;
         }
 
+        /// <summary>The layer that the platform games stand on.</summary>
+        internal const int GroundLayer = 8;
+
+        /// <summary>A static box on the ground layer from left to right, its top at top.</summary>
+        internal static GameObject Ground(string name, float left, float right, float top, float height, string sprite)
+        {
+            GameObject g = Button(name, null, (left + right) / 2, top - height / 2, sprite);
+            g.layer = GroundLayer;
+            g.GetComponent<BoxCollider2D>().size = new Vector2(right - left, height);
+            return g;
+        }
+
+        /// <summary>Something to collect: tagged "collecatable", with a small trigger.</summary>
+        internal static GameObject Collectable(string name, float x, float y, string sprite)
+        {
+            GameObject go = Shown(name, null, x, y, sprite);
+            go.tag = "collecatable";
+            CircleCollider2D c = go.AddComponent<CircleCollider2D>();
+            c.radius = 0.3f;
+            c.isTrigger = true;
+            return go;
+        }
+
         internal static Camera MainCamera(float x = 0, float y = 0)
         {
             GameObject go = Obj("camera", null, x, y);

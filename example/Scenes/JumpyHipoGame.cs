@@ -11,16 +11,13 @@ namespace Play
     {
         public static void JumpyHipoGame()
         {
-            const int groundLayer = 8;
             GameObject prefabs = Prefabs();
             ParticleSystemCleaner effect = Effect("star effect", prefabs, "sparkles", 0.5f);
 
             // Platform tops: -2, -1, -2 and the end platform at -1; gaps of 3 between them.
             GameObject Platform(string name, float left, float right, float top)
             {
-                GameObject p = Button(name, null, (left + right) / 2, top - 0.5f, "platform");
-                p.layer = groundLayer;
-                p.GetComponent<BoxCollider2D>().size = new Vector2(right - left, 1);
+                GameObject p = Ground(name, left, right, top, 1, "platform");
                 Obj("Respawn", p, left + 1.5f - (left + right) / 2, 1.5f);
                 return p;
             }
@@ -32,11 +29,7 @@ namespace Play
             float[,] stars = { { -4, -1.5f }, { 5.5f, -0.5f }, { 15, -1.5f }, { 19.5f, 1.2f } };
             for (int i = 0; i < 4; i++)
             {
-                GameObject star = Shown("star" + (i + 1), null, stars[i, 0], stars[i, 1], "star");
-                star.tag = "collecatable";
-                CircleCollider2D c = star.AddComponent<CircleCollider2D>();
-                c.radius = 0.3f;
-                c.isTrigger = true;
+                Collectable("star" + (i + 1), stars[i, 0], stars[i, 1], "star");
             }
 
             GameObject hippo = Shown("hippo", null, -7, -1.5f);
@@ -54,7 +47,7 @@ namespace Play
             character.feet = Obj("feet", hippo, 0, -0.5f).transform;
             character.head = Obj("head", hippo, 0, 0.5f).transform;
             character.moveSpeed = 5f;
-            character.groundLayer = 1 << groundLayer;
+            character.groundLayer = 1 << GroundLayer;
             character.breakableLayer = 1 << 9;
             character.enemyLayer = 1 << 10;
             character.upArrow = Button("up", null, 0, 6, "up arrow");

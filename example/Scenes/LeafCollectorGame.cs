@@ -11,7 +11,6 @@ namespace Play
     {
         public static void LeafCollectorGame()
         {
-            const int groundLayer = 8;
             GameObject prefabs = Prefabs();
             ParticleSystemCleaner effect = Effect("leaf effect", prefabs, "sparkles", 0.5f);
 
@@ -19,20 +18,13 @@ namespace Play
             float[,] grounds = { { -10, 60 }, { 66, 260 } };
             for (int i = 0; i < 2; i++)
             {
-                float l = grounds[i, 0], r = grounds[i, 1];
-                GameObject g = Button("ground" + (i + 1), null, (l + r) / 2, -4, "ground");
-                g.layer = groundLayer;
-                g.GetComponent<BoxCollider2D>().size = new Vector2(r - l, 2);
+                Ground("ground" + (i + 1), grounds[i, 0], grounds[i, 1], -3, 2, "ground");
             }
 
             float[,] leaves = { { 20, -2.5f }, { 40, -2.5f }, { 63, 0.5f }, { 90, -2.5f }, { 130, -2.5f }, { 170, -2.5f }, { 200, -2.5f }, { 230, -2.5f } };
             for (int i = 0; i < leaves.GetLength(0); i++)
             {
-                GameObject leaf = Shown("leaf" + (i + 1), null, leaves[i, 0], leaves[i, 1], "leaf");
-                leaf.tag = "collecatable";
-                CircleCollider2D c = leaf.AddComponent<CircleCollider2D>();
-                c.radius = 0.3f;
-                c.isTrigger = true;
+                Collectable("leaf" + (i + 1), leaves[i, 0], leaves[i, 1], "leaf");
             }
 
             GameObject body = Shown("poney", null, 0, -2.5f);
@@ -47,7 +39,7 @@ namespace Play
                 new AnimationClip { name = "staying_poney", length = 1f },
             };
             poney.feet = Obj("feet", body, 0, -0.5f).transform;
-            poney.groundLayers = 1 << groundLayer;
+            poney.groundLayers = 1 << GroundLayer;
 
             Camera cam = MainCamera(0, 0);
             FollowerCam follower = cam.gameObject.AddComponent<FollowerCam>();
