@@ -4,32 +4,25 @@ namespace Tests
 {
     public class JumpyHipoGameTests
     {
-        // Lets the sliding hippo go on (0.1 s a step) until it passes x, then jumps.
-        static void JumpAt(Session s, HipoPlatformControler hippo, float x, string jump)
-        {
-            for (int i = 0; i < 50 && hippo.transform.position.x < x; i++) s.Do("wait 0");
-            s.Do(jump, "wait 1.5");
-        }
-
         [Fact]
         public void JumpsToTheEndPlatformAfterOneFall()
         {
             Session s = new Session("JumpyHipoGame");
             JumpyHipoGame game = s.Get<JumpyHipoGame>();
             HipoPlatformControler hippo = game.character;
-            s.Do("hold D 0.5");
-            JumpAt(s, hippo, -2.5f, "click up");
+            s.Do("hold D 1", "hold W 0.1", "wait 2.5");
             Assert.True(hippo.grounded && hippo.transform.position.y > -1, "on platform2");
-            JumpAt(s, hippo, 6.5f, "hold W 0.1");
-            // Too late: past the edge of platform3 the jump is refused and the hippo falls.
-            JumpAt(s, hippo, 18.6f, "hold UpArrow 0.1");
+            // Friction: with no key held the hippo comes to rest.
+            float x = hippo.transform.position.x;
             s.Do("wait 1");
+            Assert.Equal(x, hippo.transform.position.x);
+            // Off platform2's edge down onto platform3, then running off its edge before the jump.
+            s.Do("hold D 1.5", "wait 1.5", "hold D 1", "hold W 0.1", "wait 1.5");
             Assert.Equal(2, game.lifeHUD.lifes);
             Assert.Contains("Reset", s.Log);
             Assert.InRange(hippo.transform.position.x, 13f, 14f); // platform3's Respawn
             Assert.Equal(-1, game.result);
-            s.Do("hold RightArrow 0.5");
-            JumpAt(s, hippo, 16f, "hold W 0.1");
+            s.Do("hold D 0.7", "hold W 0.1", "wait 2");
             Assert.True(game.gameIsDead);
             Assert.Equal(1, game.result);
             Assert.Equal(2, game.lifeHUD.lifes);
@@ -43,10 +36,10 @@ namespace Tests
         {
             Session s = new Session("JumpyHipoGame");
             JumpyHipoGame game = s.Get<JumpyHipoGame>();
-            // Back off the start platform: each respawn keeps the slide, so it falls again.
-            s.Do("hold A 0.5", "wait 1.5");
+            // Off the start platform's open left edge: one fall, and the respawned hippo stays.
+            s.Do("hold A 0.3", "wait 3");
             Assert.Equal(2, game.lifeHUD.lifes);
-            s.Do("wait 4");
+            s.Do("hold A 0.5", "wait 2", "hold A 0.5", "wait 2");
             Assert.Equal(0, game.result);
             Assert.Equal(0, game.lifeHUD.lifes);
             Assert.Contains("Game over: lost", s.Log);

@@ -207,6 +207,8 @@ namespace UnityEngine
 
         const float Slop = 1e-4f;
 
+        const float Friction = 0.4f;
+
         sealed class PairComparer : IEqualityComparer<(Collider2D, Collider2D)>
         {
             public bool Equals((Collider2D, Collider2D) a, (Collider2D, Collider2D) b) =>
@@ -332,8 +334,8 @@ namespace UnityEngine
             return which != null;
         }
 
-        // Pushes the body out of o along axis (0 = x, 1 = y, -1 = the axis of least overlap) and
-        // zeroes the velocity into the surface.
+        // Pushes the body out of o along axis (0 = x, 1 = y, -1 = the axis of least overlap),
+        // zeroes the velocity into the surface and, below or above, applies friction.
         static void Resolve(Rigidbody2D rb, List<Collider2D> own, Collider2D o, int axis)
         {
             if (!Penetration(own, o, out Collider2D c, out Box2 ob)) return;
@@ -351,7 +353,14 @@ namespace UnityEngine
             {
                 float dir = b.center.y >= ob.center.y ? 1 : -1;
                 rb.position += new Vector2(0, dir * oy);
-                if (v.y * dir < 0) v.y = 0;
+                if (v.y * dir < 0)
+                {
+                    // Coulomb friction at Unity's default 0.4: the sideways speed drops toward zero
+                    // by 0.4 x the speed cancelled into the surface.
+                    float drop = Friction * Math.Abs(v.y);
+                    v.x = Math.Abs(v.x) <= drop ? 0 : v.x - Math.Sign(v.x) * drop;
+                    v.y = 0;
+                }
             }
             rb.velocity = v;
         }
