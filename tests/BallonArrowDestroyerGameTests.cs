@@ -23,7 +23,7 @@ namespace Tests
             s.Do("click easy", "wait 5");
             s.Do("click " + Balloons(game, false)[0].name, "wait 1");
             Assert.Equal(2, game.lifeHUD.lifes);
-            while (!game.gameIsDead)
+            for (int round = 0; round < 3 && !game.gameIsDead; round++) // three rounds win
             {
                 int count = (int)game.NumberSequence.CurrentChildIndex;
                 GameObject[] good = Balloons(game, true);

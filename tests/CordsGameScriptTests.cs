@@ -21,7 +21,7 @@ namespace Tests
             s.Do("click easy", "wait 5");
             s.Do("click check"); // nothing added yet
             Assert.Equal(2, game.lifeHUD.lifes);
-            while (!game.gameIsDead)
+            for (int round = 0; round < 3 && !game.gameIsDead; round++) // three rounds win
             {
                 var (shown, add) = Question(s);
                 Assert.InRange(shown, 2, 4);

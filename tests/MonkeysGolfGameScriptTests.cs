@@ -24,7 +24,7 @@ namespace Tests
             s.Do("click easy", "wait 6");
             s.Do("click " + game.GolfBalls.First(b => Digit(b) != Asked(game)).name);
             Assert.Equal(2, game.lifeHUD.lifes);
-            while (!game.gameIsDead)
+            for (int round = 0; round < 3 && !game.gameIsDead; round++) // three rounds win
             {
                 int n = Asked(game);
                 Assert.InRange(n, 0, 4);

@@ -27,7 +27,7 @@ namespace Tests
                 Assert.Equal(0.25f * (i + 1), game.washProgressBar.localScale.x, 3);
             }
             Assert.False(game.canClickWashItems);
-            Assert.Equal("idle_elefant", game.elephantAnimator.state);
+            Assert.Equal(game.greyColor, game.washItems[3].GetComponent<SpriteRenderer>().color); // the toothbrush greys out
 
             foreach (string food in new[] { "banana", "apple", "melon", "carrot" }) s.Do("click " + food, "wait 2.6");
             Assert.Equal(1f, game.eatProgressBar.localScale.x, 3);

@@ -81,11 +81,7 @@ namespace EduUtils.GameUtil
 
         public MultiDimensionalGameObjectArray(GameObject[] elements) { this.elements = elements; }
 
-        public GameObject this[int index]
-        {
-            get { return elements[index]; }
-            set { elements[index] = value; }
-        }
+        public GameObject this[int index] { get { return elements[index]; } }
     }
 
     // A grid read from the hierarchy: this object > row objects > cell objects; row 0 is the top.

@@ -42,7 +42,6 @@ namespace EduUtils.Sound
 
         public bool loop
         {
-            get { return source != null && source.loop; }
             set { if (source != null) source.loop = value; }
         }
 

@@ -107,25 +107,20 @@ namespace UnityEngine
     {
         public AnimationClip[] clips = new AnimationClip[0];
 
-        [NonSerialized] string current;
         [NonSerialized] AnimationClip clip;
         [NonSerialized] float t;
         [NonSerialized] bool done;
-
-        public string state => current;
 
         public void Play(string stateName) { Play(stateName, -1); }
 
         public void Play(string stateName, int layer)
         {
-            current = stateName;
             Begin(Array.Find(clips, c => c != null && c.name == stateName));
         }
 
         internal override void EngineEnable()
         {
             AnimationClip first = clips.Length > 0 ? clips[0] : null;
-            current = first?.name;
             Begin(first);
         }
 

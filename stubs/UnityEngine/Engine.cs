@@ -447,7 +447,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.InFixed ? fixedDeltaTime : Engine.FrameTime;
-        public static float time => (float)Engine.Now;
         public static float fixedDeltaTime => 0.02f;
     }
 
@@ -460,7 +459,6 @@ namespace UnityEngine
         public static Vector3 mousePosition => mouse;
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 

@@ -43,7 +43,6 @@ namespace UnityEngine
         }
 
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-        public float sqrMagnitude => x * x + y * y + z * z;
 
         public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -67,26 +66,11 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-        // Unity's order: rotate about z, then x, then y (degrees).
-        public static Quaternion Euler(float ex, float ey, float ez)
-        {
-            Quaternion qx = Axis(ex, 1, 0, 0), qy = Axis(ey, 0, 1, 0), qz = Axis(ez, 0, 0, 1);
-            return qy * qx * qz;
-        }
-        public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-
-        static Quaternion Axis(float deg, float ax, float ay, float az)
-        {
-            double h = deg * Mathf.Deg2Rad * 0.5;
-            float s = (float)Math.Sin(h);
-            return new Quaternion(ax * s, ay * s, az * s, (float)Math.Cos(h));
-        }
-
         public Vector3 eulerAngles
         {
             get
             {
-                // Inverse of Euler above (R = Ry * Rx * Rz), each angle read back in [0, 360).
+                // Unity's order: rotate about z, then x, then y (R = Ry * Rx * Rz), each angle read back in [0, 360).
                 float sx = 2 * (w * x - y * z);
                 sx = Mathf.Clamp(sx, -1, 1);
                 float ex, ey, ez;
@@ -112,12 +96,6 @@ namespace UnityEngine
             if (a > 359.9995f) a = 0;
             return (float)Math.Round(a, 4);
         }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-            a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-            a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-            a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-            a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
     }
 
     public struct Color

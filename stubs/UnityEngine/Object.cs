@@ -27,7 +27,7 @@ namespace UnityEngine
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
         public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
-        // Takes effect at the end of the frame in which Time.time reaches now + t.
+        // Takes effect at the end of the frame in which the engine's time reaches now + t.
         public static void Destroy(Object obj, float t = 0f) { Engine.AddDestroy(obj, t); }
 
         // Copies keep the original's local values (as a prefab's).
@@ -79,7 +79,7 @@ namespace UnityEngine
 
         // Unity's rule: public and [SerializeField] fields of scripts (all fields of the engine's own types),
         // never [NonSerialized] ones; references into the copied hierarchy point at the copies.
-        static void CopyFields(object from, object to, Dictionary<object, object> map, int depth = 0)
+        static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
             for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour)
                  && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
@@ -89,29 +89,22 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-                    if (CopyValue(f.GetValue(from), f.FieldType, map, depth, out object v)) f.SetValue(to, v);
+                    if (CopyValue(f.GetValue(from), f.FieldType, map, out object v)) f.SetValue(to, v);
                 }
             }
         }
 
         static bool Serializable(Type t)
         {
-            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
-                || t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System");
+            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t);
         }
 
-        static Type ElementType(Type t)
-        {
-            if (t.IsArray) return t.GetArrayRank() == 1 ? t.GetElementType() : null;
-            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) ? t.GetGenericArguments()[0] : null;
-        }
-
-        // Values, strings and references are kept (references into the copy remapped); arrays, lists and
-        // [Serializable] classes are copied; anything else Unity would not save keeps its initial value.
-        static bool CopyValue(object value, Type type, Dictionary<object, object> map, int depth, out object result)
+        // Values, strings and references are kept (references into the copy remapped); arrays are
+        // copied; anything else Unity would not save keeps its initial value.
+        static bool CopyValue(object value, Type type, Dictionary<object, object> map, out object result)
         {
             result = value;
-            Type element = ElementType(type);
+            Type element = type.IsArray && type.GetArrayRank() == 1 ? type.GetElementType() : null;
             if (element != null ? !Serializable(element) : !Serializable(type)) return false;
             if (value == null || type.IsValueType || type == typeof(string)) return true;
             if (value is Object)
@@ -119,23 +112,13 @@ namespace UnityEngine
                 if (map.TryGetValue(value, out object copy)) result = copy;
                 return true;
             }
-            if (depth > 7) return false;
-            if (element != null)
+            IList src = (IList)value, dst = Array.CreateInstance(element, src.Count);
+            for (int i = 0; i < src.Count; i++)
             {
-                IList src = (IList)value, dst = type.IsArray ? Array.CreateInstance(element, src.Count) : (IList)Activator.CreateInstance(type);
-                for (int i = 0; i < src.Count; i++)
-                {
-                    CopyValue(src[i], element, map, depth + 1, out object v);
-                    if (type.IsArray) dst[i] = v; else dst.Add(v);
-                }
-                result = dst;
-                return true;
+                CopyValue(src[i], element, map, out object v);
+                dst[i] = v;
             }
-            Type vt = value.GetType();
-            object n = vt.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(vt, true) : RuntimeHelpers.GetUninitializedObject(vt);
-            CopyFields(value, n, map, depth + 1);
-            result = n;
+            result = dst;
             return true;
         }
     }

@@ -10,7 +10,6 @@ namespace UnityEngine
         [SerializeField] RigidbodyType2D m_BodyType = RigidbodyType2D.Dynamic;
         [SerializeField] Vector2 m_Velocity;
         [SerializeField] float m_GravityScale = 1f;
-        [SerializeField] float m_Mass = 1f;
 
         public RigidbodyType2D bodyType
         {
@@ -23,7 +22,6 @@ namespace UnityEngine
             set { if (m_BodyType != RigidbodyType2D.Static) m_Velocity = value; }
         }
         public float gravityScale { get => m_GravityScale; set => m_GravityScale = value; }
-        public float mass { get => m_Mass; set => m_Mass = value > 0.0001f ? value : 0.0001f; }
 
         public Vector2 position
         {
@@ -31,10 +29,10 @@ namespace UnityEngine
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
 
-        // A force over one physics step: adds force x fixedDeltaTime / mass to the velocity.
+        // A force over one physics step: adds force x fixedDeltaTime / mass (Unity's default, 1) to the velocity.
         public void AddForce(Vector2 force)
         {
-            if (m_BodyType == RigidbodyType2D.Dynamic) m_Velocity += force * (Time.fixedDeltaTime / m_Mass);
+            if (m_BodyType == RigidbodyType2D.Dynamic) m_Velocity += force * Time.fixedDeltaTime;
         }
     }
 
@@ -51,7 +49,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
 
         // The body the collider belongs to: a Rigidbody2D on its object or the nearest parent.
         internal Rigidbody2D Body()
@@ -73,13 +70,6 @@ namespace UnityEngine
             double a = t.eulerAngles.z * Mathf.Deg2Rad;
             cos = (float)Math.Cos(a);
             sin = (float)Math.Sin(a);
-        }
-
-        internal Vector2 ToWorld(Vector2 local)
-        {
-            Frame(out Vector3 p, out Vector3 s, out float c, out float n);
-            float x = local.x * s.x, y = local.y * s.y;
-            return new Vector2(p.x + x * c - y * n, p.y + x * n + y * c);
         }
 
         // The shape in the collider's own space as a rectangle (box size, polygon bounds, circle square).
@@ -152,19 +142,19 @@ namespace UnityEngine
         public Vector2 size = new Vector2(1, 1);
 
         internal override Box2 LocalBox() =>
-            new Box2(offset.x - size.x / 2, offset.y - size.y / 2, offset.x + size.x / 2, offset.y + size.y / 2);
+            new Box2(-size.x / 2, -size.y / 2, size.x / 2, size.y / 2);
     }
 
     public class CircleCollider2D : Collider2D
     {
         public float radius = 0.5f;
 
-        internal override Box2 LocalBox() => new Box2(offset.x - radius, offset.y - radius, offset.x + radius, offset.y + radius);
+        internal override Box2 LocalBox() => new Box2(-radius, -radius, radius, radius);
 
         internal void WorldCircle(out Vector2 center, out float r)
         {
             Vector3 s = transform.lossyScale;
-            center = ToWorld(offset);
+            center = transform.position;
             r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
         }
 
@@ -190,14 +180,14 @@ namespace UnityEngine
 
         internal override Box2 LocalBox()
         {
-            if (points == null || points.Length == 0) return new Box2(offset.x, offset.y, offset.x, offset.y);
+            if (points == null || points.Length == 0) return new Box2(0, 0, 0, 0);
             Box2 b = new Box2(float.MaxValue, float.MaxValue, float.MinValue, float.MinValue);
             foreach (Vector2 p in points)
             {
                 b.minX = Math.Min(b.minX, p.x); b.minY = Math.Min(b.minY, p.y);
                 b.maxX = Math.Max(b.maxX, p.x); b.maxY = Math.Max(b.maxY, p.y);
             }
-            return new Box2(b.minX + offset.x, b.minY + offset.y, b.maxX + offset.x, b.maxY + offset.y);
+            return b;
         }
     }
 

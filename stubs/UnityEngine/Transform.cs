@@ -83,7 +83,7 @@ namespace UnityEngine
         }
 
         public Vector3 localEulerAngles { get { return Wrap(le); } set { le = value; } }
-        public Quaternion rotation { get { return Quaternion.Euler(eulerAngles); } set { eulerAngles = value.eulerAngles; } }
+        public Quaternion rotation { set { eulerAngles = value.eulerAngles; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
         public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
 
@@ -132,16 +132,7 @@ namespace UnityEngine
             return children[index];
         }
 
-        // A direct child by name (or a path of names separated by '/').
-        public Transform Find(string n)
-        {
-            Transform cur = this;
-            foreach (string part in n.Split('/'))
-            {
-                cur = cur.children.Find(c => c.name == part);
-                if (cur == null) return null;
-            }
-            return cur;
-        }
+        // A direct child by name.
+        public Transform Find(string n) { return children.Find(c => c.name == n); }
     }
 }
