@@ -380,6 +380,7 @@ public class Crush : MainGameScript
                     selectCell(null);
                     game_enabled = false;
                     canClick = false;
+                    CancelInvoke("RanOutOutOfTime");
                     StartCoroutine(MoveCandiesOutOfScreen());
                     // Ends the frame at once on a win, so the rest of the group and the fall logic
                     // do not run.

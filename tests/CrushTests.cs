@@ -26,7 +26,8 @@ namespace Tests
             return Candies(game).All(e => e != null && !e.isFalling && !e.isBlocking);
         }
 
-        static int Type(CrushCandyElement[,] b, int i, int j) => i < 0 || j < 0 || i >= 6 || j >= 6 || b[i, j] == null ? -1 : b[i, j].type;
+        // -1 off the board, in an empty cell and for a piece that never matches (the acorn).
+        static int Type(CrushCandyElement[,] b, int i, int j) => i < 0 || j < 0 || i >= 6 || j >= 6 || b[i, j] == null || !b[i, j].matchable ? -1 : b[i, j].type;
 
         // The cells of the line through (i, j), if it is three or more long.
         static IEnumerable<(int, int)> Line(CrushCandyElement[,] b, int i, int j)
@@ -65,17 +66,24 @@ namespace Tests
             return ((-1, -1), (-1, -1), null, 0);
         }
 
+        // Plays matching swaps until the win starts; when one more line wins, that swap waits until lastLineAt seconds.
+        static void PlayToWin(Session s, Crush game, float lastLineAt = 0)
+        {
+            for (int n = 0; n < 20 && game.game_enabled && Settle(s, game); n++)
+            {
+                if (game.popCount >= game.popNeededToWin - 3 && Time.time < lastLineAt) s.Do("wait " + (int)(lastLineAt - Time.time));
+                var (a, b, _, _) = Swap(game, true);
+                s.Do(Click(a), Click(b), "wait 0.5");
+            }
+            Assert.True(game.popCount >= game.popNeededToWin);
+        }
+
         [Fact]
         public void MatchingSwapsWinAndDropTheCandiesOffTheBoard()
         {
             Session s = new Session("Crush", 1);
             Crush game = s.Get<Crush>();
-            for (int n = 0; n < 20 && game.game_enabled && Settle(s, game); n++)
-            {
-                var (a, b, _, _) = Swap(game, true);
-                s.Do(Click(a), Click(b), "wait 0.5");
-            }
-            Assert.True(game.popCount >= game.popNeededToWin);
+            PlayToWin(s, game);
             s.Do("wait 5");
             Assert.Equal(1, game.result);
             Assert.False(game.grid.gameObject.activeSelf);
@@ -84,9 +92,37 @@ namespace Tests
         }
 
         [Fact]
+        public void AWinInTheLastSecondsIsWon()
+        {
+            Session s = new Session("Crush", 57);
+            Crush game = s.Get<Crush>();
+            // The last line pops after 57 s, so the drop (about 4.5 s) outlasts the 60 s limit.
+            PlayToWin(s, game, 57);
+            Assert.True(Time.time > 57);
+            s.Do("wait 5");
+            Assert.Equal(1, game.result);
+            Assert.DoesNotContain("end game bad!", s.Log);
+        }
+
+        [Fact]
+        public void AnAcornOnTheBottomRowFliesOffAndTheCellRefills()
+        {
+            Session s = new Session("Crush", 57);
+            Crush game = s.Get<Crush>();
+            CrushCandyElement acorn = Enumerable.Range(0, 6).Select(j => At(game, (5, j))).First(e => e.type == 5);
+            s.Do("wait 1");
+            Assert.Null(acorn.transform.parent);
+            Assert.DoesNotContain(acorn, Candies(game));
+            s.Do("wait 2");
+            Assert.False(acorn);
+            Assert.True(Settle(s, game), "the board refilled");
+            Assert.False(game.gameIsDead);
+        }
+
+        [Fact]
         public void SwapsWithoutLineStayPutAndLinesFallAndRefill()
         {
-            Session s = new Session("Crush", 6);
+            Session s = new Session("Crush", 2);
             Crush game = s.Get<Crush>();
             Assert.True(Settle(s, game));
             Assert.Equal(0, game.popCount);
@@ -111,7 +147,7 @@ namespace Tests
             s.Do(Click(c), Click(d), "wait 1");
             Assert.True(game.popCount >= 3);
             Assert.True(game.progressBar.localScale.y > 0);
-            Assert.True(above == null || above.position.x > aboveRow, "the candy above the line fell");
+            Assert.True(above && above.position.x > aboveRow, "the candy above the line fell");
             Assert.True(Settle(s, game), "the board refilled");
             Assert.True(Candies(game).Count(e => !before.Contains(e)) >= 3);
         }

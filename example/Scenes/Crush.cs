@@ -1,5 +1,6 @@
 // Scene of Crush: a 6 x 6 board of cells c11 (top left) .. c66 (bottom right), the hidden grid above
-// it where new candies appear, the generator with four candy prefabs (each with an explosion child
+// it where new candies appear, the generator with four candy prefabs and the acorn, a special piece
+// of type 5 that matches nothing and flies off from the bottom row (each with an explosion child
 // whose clip ends with the event that calls ExplosionEvent.dispatchAnimDoneEvent), the progress bar
 // and the replay button.
 using EduUtils.GameUtil;
@@ -15,13 +16,14 @@ namespace Play
             GameObject prefabs = Prefabs();
             AnimationClip explode = new AnimationClip { name = "explode", length = 0.4f };
             explode.AddEvent(new AnimationEvent { time = 0.4f, functionName = "dispatchAnimDoneEvent" });
-            string[] kinds = { "red", "green", "blue", "yellow" };
+            string[] kinds = { "red", "green", "blue", "yellow", "acorn" };
             CrushCandyElement[] candies = new CrushCandyElement[kinds.Length];
             for (int k = 0; k < kinds.Length; k++)
             {
                 BrarilinCrushElement candy = Shown(kinds[k], prefabs).AddComponent<BrarilinCrushElement>();
                 candy.type = k + 1;
-                candy.matchable = candy.movable = true;
+                candy.matchable = k < 4;
+                candy.movable = true;
                 candy.explosionObject = Shown("boom", candy.gameObject);
                 candy.explosionObject.SetActive(false);
                 candy.explosionAnimation = candy.explosionObject.AddComponent<Animator>();

@@ -447,6 +447,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Engine.InFixed ? fixedDeltaTime : Engine.FrameTime;
+        public static float time => (float)Engine.Now;
         public static float fixedDeltaTime => 0.02f;
     }
 
