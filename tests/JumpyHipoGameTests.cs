@@ -10,7 +10,7 @@ namespace Tests
             Session s = new Session("JumpyHipoGame");
             JumpyHipoGame game = s.Get<JumpyHipoGame>();
             HipoPlatformControler hippo = game.character;
-            s.Do("hold D 1", "hold W 0.1", "wait 2.5");
+            s.Do("hold D 1", "click up", "wait 2.5");
             Assert.True(hippo.grounded && hippo.transform.position.y > -1, "on platform2");
             // Friction: with no key held the hippo comes to rest.
             float x = hippo.transform.position.x;
