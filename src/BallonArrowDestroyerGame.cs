@@ -123,6 +123,8 @@ public class BallonArrowDestroyerGame : MainGameScript
     /// </summary>
     public void putQ()
     {
+        // ReturnHead, started by DoNext, turns clicks on before the new balloons rise.
+        canClick = false;
         // Rebuilt on every question because minValue and maxValue are only set when a level button
         // is clicked.
         NumberRandom = new Randomizer(gameManager.minValue, gameManager.maxValue, true);

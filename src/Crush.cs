@@ -437,7 +437,7 @@ public class Crush : MainGameScript
 
                     CrushCandyElement temp = candy;
 
-                    candy.transform.DOBlendableMoveBy(Vector3.zero - candy.transform.localPosition,
+                    candy.transform.DOBlendableLocalMoveBy(Vector3.zero - candy.transform.localPosition,
                         timeCalc.calcTime(candy.transform.localPosition, Vector3.zero), false)
                         .SetEase(Ease.Linear)
                         .OnComplete(() =>

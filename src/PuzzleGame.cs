@@ -165,8 +165,8 @@ public class PuzzleGame : MainGameScript
 
 			float tmpZValue = currentImageChild.CurrentChild.transform.eulerAngles.z;
 
-			// Needs both the same piece and a rotation reading exactly 0.
-			if (puzzleChildSequence[targetIndex].CurrentChildIndex == currentImageChild.CurrentChildIndex && tmpZValue == 0)
+			// Needs both the same piece and a rotation reading 0 once rounded (it may read back as 359.99 or 1E-05).
+			if (puzzleChildSequence[targetIndex].CurrentChildIndex == currentImageChild.CurrentChildIndex && Mathf.RoundToInt(tmpZValue) % 360 == 0)
 			{
 	
 				puzzleObjects[targetIndex].GetComponent<PolygonCollider2D>().enabled = false;

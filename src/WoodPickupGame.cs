@@ -91,6 +91,7 @@ public class WoodPickupGame : MainGameScript
 
     void PutQ()
     {
+        canClick = false;
         alreadyClicked = new List<SpriteRenderer>();
         int chance;
         for (int i = 0; i < waterWoods.Length; i++)

@@ -170,13 +170,13 @@ public class theStringWithMissingNumbers : MainGameScript
             giraffeInitPosition = new Vector3[thisLevel.Giraffe.Length];
             for (int i = 0; i < thisLevel.Giraffe.Length; i++)
             {
-                giraffeInitPosition[i].y = thisLevel.Giraffe[i].transform.position.y;
+                giraffeInitPosition[i].y = thisLevel.Giraffe[i].transform.localPosition.y;
             }
 
             numPadInitPosition = new Vector3[thisLevel.NumPadNumbers.Length];
             for (int i = 0; i < thisLevel.NumPadNumbers.Length; i++)
             {
-                numPadInitPosition[i].y = thisLevel.NumPadNumbers[i].transform.position.y;
+                numPadInitPosition[i].y = thisLevel.NumPadNumbers[i].transform.localPosition.y;
             }
         }
 
@@ -248,9 +248,10 @@ public class theStringWithMissingNumbers : MainGameScript
                     // A wrong pad disables only its own collider, so the same wrong number cannot
                     // cost a second life.
                     thisLevel.NumPadNumbers[padIndex].GetComponent<BoxCollider2D>().enabled = false;
-                    thisLevel.NumPadNumbers[padIndex].transform.DOScale(1.1f, 0.1f).OnComplete(() =>
+                    Transform wrongPad = thisLevel.NumPadNumbers[padIndex].transform;
+                    wrongPad.DOScale(1.1f, 0.1f).OnComplete(() =>
                     {
-                        thisLevel.NumPadNumbers[padIndex].transform.DOScale(1f, 0.1f);
+                        wrongPad.DOScale(1f, 0.1f);
                     });
                     Debug.Log("Bad Click");
                     sManager.Play(badFXClip);
