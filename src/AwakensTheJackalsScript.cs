@@ -130,8 +130,7 @@ public class AwakensTheJackalsScript : MainGameScript
     private void GetBarrValue()
     {
         // Turns the bar scale of 0..1 into 0..10 waves; for example a scale of 0.57 gives 5 waves.
-        float value = Mathf.Floor(barr.transform.localScale.x * 10);
-        StartCoroutine(InitSpawnWves(value));
+        StartCoroutine(InitSpawnWves(Mathf.Floor(barr.transform.localScale.x * 10)));
     }
 
     IEnumerator InitSpawnWves(float value)
@@ -173,13 +172,13 @@ public class AwakensTheJackalsScript : MainGameScript
         ReturnWaves(value);
     }
 
-    private void ReturnWaves(float index)
+    private void ReturnWaves(float waveCount)
     {
         idx = 0;
         sManager.StopAll();
 
         barr.transform.DOScaleX(0f, 0.5f);
-        for(int i = 0; i < index; i++)
+        for(int i = 0; i < waveCount; i++)
         {
             Portavoce.transform.GetChild(i).gameObject.SetActive(false);
             Portavoce.transform.GetChild(i).gameObject.GetComponent<SpriteRenderer>().DOFade(0f, 0f);
@@ -191,7 +190,7 @@ public class AwakensTheJackalsScript : MainGameScript
         {
             CancelInvoke();
             StopAllCoroutines();
-            for (int i = 0; i < index; i++)
+            for (int i = 0; i < waveCount; i++)
             {
                 Portavoce.transform.GetChild(i).gameObject.SetActive(false);
             }
@@ -202,8 +201,7 @@ public class AwakensTheJackalsScript : MainGameScript
         }
         else
         {
-            int dif = maxJackalsIndex - wokeUpJackalsIndex;
-            Debug.Log("you still have to wake up " + dif + " jackals");
+            Debug.Log("you still have to wake up " + (maxJackalsIndex - wokeUpJackalsIndex) + " jackals");
             Invoke("DoRotatePortavoce", 1.5f);
         }
     }

@@ -129,9 +129,8 @@ public class LeafCollectorGame : MainGameScript
         {
             Debug.Log("poney fell!");
             sManager.Play(badFXClip);
-            int left = lifeHUD.decreaseLifes();
 
-            if(left <= 0)
+            if(lifeHUD.decreaseLifes() <= 0)
             {
                 poney.rBody.bodyType = RigidbodyType2D.Static;
                 poney.enabled = false;
@@ -152,9 +151,8 @@ public class LeafCollectorGame : MainGameScript
         // background moves opposite the run: at 50% the x is -3.745.
         float prec = ScalingBar.calculatePrecentage(fCamera.transform.position.x, 240) * 7.49f / 100;
         prec *= -1;
-       Vector3 newPosition= new Vector3(prec, 0, 10f);
 
-        paralaxBg.transform.localPosition = newPosition;
+        paralaxBg.transform.localPosition = new Vector3(prec, 0, 10f);
 
         bar.precentage = ScalingBar.calculatePrecentage(poney.transform.position.x, 240);
     }
