@@ -293,9 +293,9 @@ public class LavaBubbleGame : MainGameScript
     {
         // Only reserved destinations are compared, not current positions, so bubbles can still
         // pass through each other.
-        foreach (var bubble in targets.Values)
+        foreach (var reserved in targets.Values)
         {
-            if (Vector3.Distance(bubble, target) < minimumRange) return false;
+            if (Vector3.Distance(reserved, target) < minimumRange) return false;
         }
 
         return true;

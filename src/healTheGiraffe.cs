@@ -53,7 +53,7 @@ public class healTheGiraffe : MainGameScript
 
     public Texture2D currentMouseTexture;
 
-    private List<GameObject> creamCapPrefab = new List<GameObject>();
+    private List<GameObject> creamCaps = new List<GameObject>();
 
     public int index = 0;
     public int step = 0;
@@ -272,7 +272,7 @@ public class healTheGiraffe : MainGameScript
 
         Vector3 CreamPos = new Vector3(CreamSequence.transform.position.x - CreamCapXvalue, CreamSequence.transform.position.y - CreamCapYValue);
         GameObject creamCap = Instantiate(CreamCap, CreamPos, Quaternion.identity);
-        creamCapPrefab.Add(creamCap);
+        creamCaps.Add(creamCap);
         sManager.Play(cremeFXClip);
 
         creamCap.transform.DOMove(wounds[index].transform.position, 0.5f);
@@ -298,11 +298,11 @@ public class healTheGiraffe : MainGameScript
                             Instantiate(goodEffectPrefab, Vector2.zero, Quaternion.identity);                            
 
                         CreamSequence.transform.DOMove(CreamInitPosition, 1f).OnComplete(() => {
-                            foreach (GameObject wound in creamCapPrefab)
+                            foreach (GameObject cap in creamCaps)
                             {
                                         // Caps are kept until the whole pass ends, then destroyed
                                         // together.
-                                        Destroy(wound);                                        
+                                        Destroy(cap);                                        
                             }
                             canClick = true;
                                 });
