@@ -25,7 +25,7 @@ public class ArrangesThePalmTrees : MainGameScript
 	LevelsManager Level;
 	public int levelIndex;
 	List<int> UnorderedIndexes = new List<int>();
-	List<int> GoodPalmIndex = new List<int>();
+	List<int> PalmSizes = new List<int>();
 	GameObject[] thisPalms;
 	ObjectSequence[] PalmsSequence;
 	public float moveIndex;
@@ -34,8 +34,8 @@ public class ArrangesThePalmTrees : MainGameScript
 	public bool isOrdered = true;
 	Vector3[] startPositions;
 	public Sprite Coconut;
-	int curIndex;
-	int GoodIndex;
+	int curSize;
+	int GoodSize;
 	SoundManager sManager;
 	SoundClip goodFXClip;
 	SoundClip badFXClip;
@@ -76,8 +76,8 @@ public class ArrangesThePalmTrees : MainGameScript
 			thislm.size=4-(int)PalmsSequence[i].CurrentChildIndex;
 			thislm.position=i;
 			thisPalms[i]=PalmsSequence[i].CurrentChild.gameObject;
-			curIndex=thislm.size;
-			GoodPalmIndex.Add(curIndex);
+			curSize=thislm.size;
+			PalmSizes.Add(curSize);
 		}
 		foreach (GameObject thisPalm in thisPalms)
 		{
@@ -85,7 +85,7 @@ public class ArrangesThePalmTrees : MainGameScript
 		}
 		// Largest size among the shown palms; clicks compare against this, not against a fixed
 		// value.
-		GoodIndex=GoodPalmIndex.Max();
+		GoodSize=PalmSizes.Max();
 		
 		// From stage 5 on, the correct palm swaps its first child's sprite for Coconut and hides
 		// its second child.
@@ -93,7 +93,7 @@ public class ArrangesThePalmTrees : MainGameScript
 		{
 			for(int i= 0; i < thisPalms.Length;i++)
 			{
-				if(thisPalms[i].transform.parent.GetComponent<LevelsManager>().size==GoodIndex)
+				if(thisPalms[i].transform.parent.GetComponent<LevelsManager>().size==GoodSize)
 				{
 					thisPalms[i].transform.GetChild(0).GetComponent<SpriteRenderer>().sprite=Coconut;
 					thisPalms[i].transform.GetChild(1).gameObject.SetActive(false);
@@ -113,7 +113,7 @@ public class ArrangesThePalmTrees : MainGameScript
 		if (type == MouseEventType.DOWN && canClick==true)
 		{
 			targetIndex = System.Array.IndexOf(thisPalms, target);
-			if(thisPalms[targetIndex].transform.parent.GetComponent<LevelsManager>().size == GoodIndex)
+			if(thisPalms[targetIndex].transform.parent.GetComponent<LevelsManager>().size == GoodSize)
 			{
 				sManager.Play(goodFXClip);
 
@@ -194,7 +194,7 @@ public class ArrangesThePalmTrees : MainGameScript
 		levelIndex+=1;
 		// Each stage sits 38 units further left; the next ShowLevel tween moves the ground there.
 		moveIndex-=38f;
-		GoodPalmIndex.Clear();
+		PalmSizes.Clear();
 		UnorderedIndexes.Clear();
 		// Checks the ground position reached by the finished stage, so the end comes once a stage
 		// has left the ground at x <= -200.
