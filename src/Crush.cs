@@ -397,15 +397,15 @@ public class Crush : MainGameScript
                 {
                     // Slides the target down the column until the next cell below holds a candy or
                     // the grid ends.
-                    bool trail = false;
-                    while (!trail)
+                    bool landed = false;
+                    while (!landed)
                     {
                         if (grid.hasBelow(candy.target))
                         {
                             GridPoint gp = new GridPoint(candy.target.x + 1, candy.target.y);
                             if (hasCandy(gp))
                             {
-                                trail = true;
+                                landed = true;
                             }
                             else
                             {
@@ -414,7 +414,7 @@ public class Crush : MainGameScript
                         }
                         else
                         {
-                            trail = true;
+                            landed = true;
                         }
                     }
                 }

@@ -256,8 +256,8 @@ public class MatchSymbolsInGrid : MainGameScript
 		usedCells.Add(tmpCellAsked);
 
 		// The inner child's name must have the colour after its first '_'.
-		String formType = forms[rowAsked].CurrentChild.GetComponent<ObjectSequence>().CurrentChild.name.Split('_')[1];
-		Debug.Log("number: " + (colAsked + 1) + ", color: " + formType + ", form: " + forms[rowAsked].CurrentChild.name);
+		String formColor = forms[rowAsked].CurrentChild.GetComponent<ObjectSequence>().CurrentChild.name.Split('_')[1];
+		Debug.Log("number: " + (colAsked + 1) + ", color: " + formColor + ", form: " + forms[rowAsked].CurrentChild.name);
 
 		StartCoroutine(SaySound());
 
