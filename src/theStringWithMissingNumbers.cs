@@ -29,7 +29,7 @@ public class theStringWithMissingNumbers : MainGameScript
     Vector3[] giraffeInitPosition, numPadInitPosition;
     bool displayIn, displayOut;
     Randomizer giraffeRandom;
-    int giraffeIndex,ctx,topIdx,downIdx,maxHiddenNumbers;
+    int giraffeIndex,hiddenSlot,topIdx,downIdx,maxHiddenNumbers;
     bool selectedDown, selectedUp;
     int index,targetIndex,padIndex,hiddIndex;
     [ReadOnly]public int Asked;
@@ -96,12 +96,12 @@ public class theStringWithMissingNumbers : MainGameScript
             if (maxHiddenNumbers == 1)
             {
                 if (Random.Range(0, 2) == 0)
-                    ctx = 1;
+                    hiddenSlot = 1;
                 else
-                    ctx = 3;
+                    hiddenSlot = 3;
                 
-                thisLevel.NumberSequence[ctx].CurrentChild.transform.DOScale(0, 0);
-                HiddenNumbers.Add((int)thisLevel.NumberSequence[ctx].CurrentChildIndex);
+                thisLevel.NumberSequence[hiddenSlot].CurrentChild.transform.DOScale(0, 0);
+                HiddenNumbers.Add((int)thisLevel.NumberSequence[hiddenSlot].CurrentChildIndex);
             }
             else
             {
@@ -113,9 +113,9 @@ public class theStringWithMissingNumbers : MainGameScript
                 HiddenNumbers.Add((int)thisLevel.NumberSequence[1].CurrentChildIndex);
             }
 
-            // With two hidden numbers ctx keeps its value from an earlier round, or 0 on the first
+            // With two hidden numbers hiddenSlot keeps its value from an earlier round, or 0 on the first
             // one.
-            hiddIndex = ctx;
+            hiddIndex = hiddenSlot;
 
             // Only the hidden frames get a click handler, so tapping a visible number does
             // nothing.
@@ -123,7 +123,7 @@ public class theStringWithMissingNumbers : MainGameScript
             {
                 if (maxHiddenNumbers == 1)
                 {
-                    if (i == ctx)
+                    if (i == hiddenSlot)
                         thisLevel.NumberCadru[i].GetOrAddComponent<MouseEventSystem>().MouseEvent += HiddenNumberClicked;
                 }
                 else
