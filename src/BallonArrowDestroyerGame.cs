@@ -67,7 +67,7 @@ public class BallonArrowDestroyerGame : MainGameScript
 
     // Uleft; Uright; Dleft; Dright; Dmiddle; Dmiddle
     public float[] BallonPositionValue; 
-    int maxIndex;   
+    int ballonIndex;   
 
     // Baloons style  animation
     public Ease style;
@@ -172,10 +172,10 @@ public class BallonArrowDestroyerGame : MainGameScript
         // this loop never ends.
         for (int i = 0; i < NumberIndex;)
         {
-            maxIndex = ballonRnd.getRandom(false);
-            if (usedNumbers.Contains(maxIndex)) continue;
-            usedNumbers.Add(maxIndex);
-            goodIndexSequence.Add(maxIndex);
+            ballonIndex = ballonRnd.getRandom(false);
+            if (usedNumbers.Contains(ballonIndex)) continue;
+            usedNumbers.Add(ballonIndex);
+            goodIndexSequence.Add(ballonIndex);
             i++;
         }
 
