@@ -80,9 +80,7 @@ public class ExplodeBoldersLevelManager : MainGameScript {
         if (soundType == 0)
         {
             sManager.Play(badFXClip);
-            int lifesLeft = lifeHUD.decreaseLifes();
-
-            if (lifesLeft <= 0)
+            if (lifeHUD.decreaseLifes() <= 0)
             {
 
                 // Sets isEnd and cancels pending invokes so a queued ReloadLevel cannot restart

@@ -36,7 +36,7 @@ public class MonkeysGolfGameScript : MainGameScript {
     Vector3 monkeyInitPosition, GolfCrossInitPosition;
     Vector3[] BallsInitPositions;
 
-    Randomizer monkeyNumberIndex;
+    Randomizer monkeyNumberRnd;
 
     [ReadOnly]
     public int Asked = 0;
@@ -71,7 +71,7 @@ public class MonkeysGolfGameScript : MainGameScript {
 
         // Monkey numbers come from the same range as ball numbers, which lets the good ball show
         // the monkey's number.
-        monkeyNumberIndex = new Randomizer(manager.minValue, manager.maxValue, true);
+        monkeyNumberRnd = new Randomizer(manager.minValue, manager.maxValue, true);
 
         for (int i = 0; i < GolfBalls.Length; i++)
         {
@@ -116,7 +116,7 @@ public class MonkeysGolfGameScript : MainGameScript {
         // so the value range must hold at least ToAsk numbers or this loop never ends.
         do
         {
-            tempMonkeyIndex = monkeyNumberIndex.getRandom();
+            tempMonkeyIndex = monkeyNumberRnd.getRandom();
         } while (usedMonkeyNumberSequence.Contains(tempMonkeyIndex));
 
         usedMonkeyNumberSequence.Add(tempMonkeyIndex);
@@ -228,10 +228,8 @@ public class MonkeysGolfGameScript : MainGameScript {
                         }
                     }
 
-                    Vector3 vsPosition = new Vector3(0, 0, rotIndex);
 
-
-                    this.GolfCross.transform.DORotate(vsPosition, 0.6f).OnComplete(delegate ()
+                    this.GolfCross.transform.DORotate(new Vector3(0, 0, rotIndex), 0.6f).OnComplete(delegate ()
                     {
                         this.GolfCross.transform.DORotate(Vector3.zero, 0.3f).OnComplete(delegate ()
                         {
@@ -257,9 +255,7 @@ public class MonkeysGolfGameScript : MainGameScript {
 
                 sManager.Play(badFXClip);
                 // die(0) runs only once lives reach zero; earlier misses just cost a life.
-                int lifesLeft = lifeHUD.decreaseLifes();
-
-                if (lifesLeft <= 0)
+                if (lifeHUD.decreaseLifes() <= 0)
                 {
                     canClick = false;
                     CancelInvoke();
@@ -298,19 +294,19 @@ public class MonkeysGolfGameScript : MainGameScript {
 
             // From here the ball and its digits only show inside the pit mask, which hides them as
             // they move down to the monkey's start position.
-            SpriteMaskInteraction spriteMask = SpriteMaskInteraction.VisibleInsideMask;
+            SpriteMaskInteraction maskInteraction = SpriteMaskInteraction.VisibleInsideMask;
 
             GolfCross.transform.position = GolfCrossInitPosition;
 
 
-            GolfBalls[goodBallIndex].GetComponent<SpriteRenderer>().maskInteraction = spriteMask;
-            GolfBallSequence[goodBallIndex].CurrentChild.GetComponent<SpriteRenderer>().maskInteraction = spriteMask;
+            GolfBalls[goodBallIndex].GetComponent<SpriteRenderer>().maskInteraction = maskInteraction;
+            GolfBallSequence[goodBallIndex].CurrentChild.GetComponent<SpriteRenderer>().maskInteraction = maskInteraction;
 
             GameObject[] arrayChildrens = new GameObject[GolfBallSequence[goodBallIndex].CurrentChild.transform.childCount];
             for (int i = 0; i < arrayChildrens.Length; i++)
             {
                 arrayChildrens[i] = GolfBallSequence[goodBallIndex].CurrentChild.transform.GetChild(i).gameObject;
-                arrayChildrens[i].GetComponent<SpriteRenderer>().maskInteraction = spriteMask;
+                arrayChildrens[i].GetComponent<SpriteRenderer>().maskInteraction = maskInteraction;
             }
 
             GolfBalls[targetIndex].transform.DOMove(monkeyInitPosition, 0.5f).OnComplete(delegate ()
