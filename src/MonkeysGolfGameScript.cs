@@ -228,7 +228,6 @@ public class MonkeysGolfGameScript : MainGameScript {
                         }
                     }
 
-
                     this.GolfCross.transform.DORotate(new Vector3(0, 0, rotIndex), 0.6f).OnComplete(delegate ()
                     {
                         this.GolfCross.transform.DORotate(Vector3.zero, 0.3f).OnComplete(delegate ()
